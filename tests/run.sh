@@ -2,9 +2,9 @@
 # Builds SetKey and DelKey, starts them with mono as a user does, each case in a fresh HOME (so an
 # empty Mono registry), and reads the Layers key's values.xml that they wrote.
 cd "$(dirname "$0")/.." || exit 1
-dotnet build -nologo -v q 002_SetKey && dotnet build -nologo -v q 001_DelKey || exit 1
-set_key=$PWD/002_SetKey/bin/Debug/net48/SetKey.exe
-del_key=$PWD/001_DelKey/bin/Debug/net48/DelKey.exe
+dotnet build -nologo -v q SetKey && dotnet build -nologo -v q DelKey || exit 1
+set_key=$PWD/SetKey/bin/Debug/net48/SetKey.exe
+del_key=$PWD/DelKey/bin/Debug/net48/DelKey.exe
 layers=".mono/registry/CurrentUser/software/microsoft/windows nt/currentversion/appcompatflags/layers"
 tmp=$(mktemp -d); trap 'rm -rf "$tmp"' EXIT
 passed=0 failed=0
