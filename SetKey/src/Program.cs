@@ -10,9 +10,9 @@ namespace SetKey
         {
 			RegistryKey myKey;
             int length = args.Length;
-            object v;
+            object value;
             // No arguments means args[0] throws before any registry access.
-            string arg = args[0];
+            string path = args[0];
 
             if(length > 1)
             {
@@ -20,7 +20,7 @@ namespace SetKey
                 {
                     // Arguments are rejoined with single spaces, so a path split on spaces becomes
                     // the registry value name; runs of spaces or tabs in the path are not kept.
-                    arg = arg + " " + args[i];
+                    path = path + " " + args[i];
                 }
             }
 
@@ -30,10 +30,10 @@ namespace SetKey
 			{
 				try
 				{
-					v = myKey.GetValue(arg);
-					if(v != null)
-                        myKey.DeleteValue(arg);
-                    myKey.SetValue(arg, "# WINXPSP2");
+					value = myKey.GetValue(path);
+					if(value != null)
+                        myKey.DeleteValue(path);
+                    myKey.SetValue(path, "# WINXPSP2");
 				}
 				catch (Exception e)
 				{
@@ -46,7 +46,7 @@ namespace SetKey
 				{
 					// Reached only when the Layers key does not exist yet.
 					myKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers");
-                    myKey.SetValue(arg, "# WINXPSP2");
+                    myKey.SetValue(path, "# WINXPSP2");
 				}
 				catch {
 					
